@@ -1,0 +1,10 @@
+using System;
+
+namespace Model
+{
+    public class AnalysisFrameFailException : Exception
+    {
+        public AnalysisFrameFailException()
+        {}
+    }
+}

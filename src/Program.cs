@@ -1,0 +1,9 @@
+namespace Model
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+        }
+    }
+}
