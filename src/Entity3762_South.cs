@@ -448,6 +448,14 @@ namespace Model
         #region 构造方法
 
         /// <summary>
+        /// 注册GB2312等代码页编码
+        /// </summary>
+        static Entity3762_South()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
+        /// <summary>
         /// 从接收的字节中据创建协议对象
         /// 用于解析接收的协议数据帧
         /// </summary>

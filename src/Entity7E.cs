@@ -129,6 +129,14 @@ namespace Model
 
         internal CRCclass crcClass = new CRCclass();
 
+        /// <summary>
+        /// 注册GB2312等代码页编码
+        /// </summary>
+        static Entity7E()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
         public Entity7E(byte[] _data)
         {
             if (_data != null && _data.Length > 2)
