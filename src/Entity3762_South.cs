@@ -186,14 +186,7 @@ namespace Model
         {
             get
             {
-                if (dir == DirType.Down)
-                {
-                    return seq_Tx;
-                }
-                else
-                {
-                    return seq_Rx;
-                }
+                return seq_Rx;
             }
         }
         /// <summary>
@@ -2488,12 +2481,13 @@ namespace Model
             //帧序号-序号特殊的话，进行自增并发送
             if (_seq == sequenceNumSpecial)
             {
-                fr.Add(seq_Tx++);
+                seq_Rx = seq_Tx++;
             }
             else
             {
-                fr.Add((byte)_seq);
+                seq_Rx = (byte)_seq;
             }
+            fr.Add(seq_Rx);
 
             for (int i = 3; i >= 0; i--)
             {
@@ -2610,6 +2604,7 @@ namespace Model
             {
                 byte[] tempDI2 = new byte[N];
                 Array.Copy(_data, (10 + len), tempDI2, 0, N);
+                diContent = tempDI2;
                 try
                 {
                     ParseDiContent(tempDI2);
@@ -2646,7 +2641,7 @@ namespace Model
             string str = null;
 
             byte[] temp = new byte[1];
-            temp[0] = seq_Tx;
+            temp[0] = seq_Rx;
             str += "帧序号：";
             str += byteToHexStringNoSpace(temp);
             str += "|";

@@ -9,7 +9,7 @@ namespace Model.Tests
         private static readonly byte[] target = Hex.Bytes("00 00 00 00 00 12");
 
         [Fact]
-        public void BuildsQuerySlaveInfo()
+        public void BuildsQuerySlaveInfoWithItsSequence()
         {
             Entity3762_South frame = new Entity3762_South(new byte[] { 0xE8, 0x03, 0x03, 0x06 }, null, "0,10", 0x12);
 
@@ -17,6 +17,20 @@ namespace Model.Tests
             Assert.True(frame.Avaible);
             Assert.Equal("查询从节点信息", frame.DiName);
             Assert.Equal("0,10", frame.ParamsReference);
+            Assert.Equal(0x12, frame.Seq);
+            Assert.StartsWith("帧序号：12|", frame.AnalysisInstruction);
+        }
+
+        [Fact]
+        public void FramesBuiltWithTheCounterShowTheByteTheyCarry()
+        {
+            Entity3762_South first = new Entity3762_South(new byte[] { 0xE8, 0x03, 0x03, 0x06 }, null, "0,10");
+            Entity3762_South second = new Entity3762_South(new byte[] { 0xE8, 0x03, 0x03, 0x06 }, null, "0,10");
+
+            Assert.Equal(first.Data[5], first.Seq);
+            Assert.Equal(second.Data[5], second.Seq);
+            Assert.Equal((byte)(first.Seq + 1), second.Seq);
+            Assert.StartsWith("帧序号：" + second.Data[5].ToString("X2") + "|", second.AnalysisInstruction);
         }
 
         [Fact]
@@ -74,6 +88,9 @@ namespace Model.Tests
             Assert.Equal("返回查询从节点信息", frame.DiName);
             Assert.Equal("从节点总数量：2,本次应答的从节点数量：2,应答的从节点地址依次为：123456789012|1|", frame.AnalysisContent);
             Assert.Equal(27, frame.Length);
+            Assert.Equal("02 00 02 12 90 78 56 34 12 01 00 00 00 00 00", Hex.Text(frame.DiContent));
+            Assert.Equal(0x21, frame.Seq);
+            Assert.StartsWith("帧序号：21|", frame.AnalysisInstruction);
         }
 
         [Fact]
@@ -109,6 +126,16 @@ namespace Model.Tests
             Entity3762_South sum = new Entity3762_South(badSum);
             Assert.True(sum.Avaible);
             Assert.Equal("W: 检验和出错！", sum.ErrorMessage);
+        }
+
+        [Fact]
+        public void FrameWithoutDataItemKeepsNoDiContent()
+        {
+            Entity3762_South frame = new Entity3762_South(Hex.Bytes("68 0C 00 40 03 00 05 03 00 E8 33 16"));
+
+            Assert.True(frame.Avaible);
+            Assert.Equal("查询从节点数量", frame.DiName);
+            Assert.Null(frame.DiContent);
         }
     }
 }
