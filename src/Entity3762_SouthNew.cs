@@ -937,6 +937,8 @@ namespace Model
             int len = _length;
             list.Add(startSign);
             len += appArea.Data.Length;
+            length = len;
+            isRightPacket = !cArea.AddrSign || addrArea != null;
             list.Add((byte)(len & 0xFF));
             list.Add((byte)(len >> 8));
             list.Add(cArea.Data);

@@ -13,11 +13,13 @@ namespace Model.Tests
         }
 
         [Fact]
-        public void BuildsConfirm()
+        public void BuildsConfirmWithItsLength()
         {
             Entity3762_SouthNew frame = new Entity3762_SouthNew(Entity3762_SouthNew.ApplicationArea.DiType.A00H_01, 5, null, true, 7);
 
             Assert.Equal("68 0E 00 80 00 07 01 00 01 E8 05 00 76 16", Hex.Text(frame.Data));
+            Assert.Equal(14, frame.Length);
+            Assert.True(frame.IsRightPacket);
         }
 
         [Fact]
@@ -35,6 +37,8 @@ namespace Model.Tests
             Entity3762_SouthNew frame = BuildCascade(new Entity3762_SouthNew.AddressArea(Hex.Bytes("01 02 03 04 05 06"), Hex.Bytes("09 08 07 06 05 04")));
 
             Assert.Equal(cascadeFrame, Hex.Text(frame.Data));
+            Assert.Equal(32, frame.Length);
+            Assert.True(frame.IsRightPacket);
         }
 
         [Fact]
