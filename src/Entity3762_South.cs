@@ -859,7 +859,7 @@ namespace Model
                 case 3926270209:
                 case 3926270211:
                 case 3926270213:
-                case 3926270468:
+                case 3926270980:
                 case 3926270979:
                     prm = PrmType.Passive;
                     break;
@@ -1033,7 +1033,7 @@ namespace Model
                 case 3892577028://返回查询通信延时时长
                 case 3892577030://返回查询从节点信息
                 case 3892577032://返回查询从节点的父节点
-                case 3892578052:
+                case 3892578053:
                 case 3892643073://上报任务数据
                 case 3892643074://上报从节点事件
                 case 3892643075://上报从节点信息
@@ -1137,6 +1137,7 @@ namespace Model
                             if (uint.Parse(p[1]) > 65535)
                             {
                                 recordError("超时时间过大！", Entity3762_South.ErrorType.Params);
+                                return;
                             }
                             diContent[3] = (byte)(ushort.Parse(p[1]) % sequenceNumSpecial);
                             diContent[4] = (byte)(ushort.Parse(p[1]) / sequenceNumSpecial);
@@ -2700,7 +2701,7 @@ namespace Model
         /// 输出对象的解析字符串
         /// </summary>
         /// <returns></returns>
-        private string ToString()
+        public override string ToString()
         {
             AnalysisFrame();
             return analysisInstruction;

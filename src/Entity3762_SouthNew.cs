@@ -57,7 +57,7 @@ namespace Model
             public byte[] DiContent { get { return diContent; } }
             public byte Afn { get { return afn; } }
             public byte DI3 { get { return dI3; } }
-            public byte SequenceNum { get { if (isCreat && startSign) return sequenceNum_Creat; return sequenceNum_Parse; } }
+            public byte SequenceNum { get { return sequenceNum_Parse; } }
             public byte DI2 { get { return dI2; } }
             public byte DI1 { get { return dI1; } }
             public byte DI0 { get { return dI0; } }
@@ -349,6 +349,8 @@ namespace Model
                     sequenceNum_Creat = (byte)_seq;
                 else
                     sequenceNum_Parse = (byte)_seq;
+                if (startSign)
+                    sequenceNum_Parse = sequenceNum_Creat;
             }
             #region 生成数据域实体
             //int障碍解析正确与否标志
@@ -383,7 +385,7 @@ namespace Model
                     enable = (int)list[2];
                     com = Convert.ToByte(list[1]);
                     len = (int)list[3];
-                    del = list[5] as byte[];
+                    del = list[5] as byte[] ?? del;
                 }
                 catch { }
                 diContent = new byte[6 + del.Length];

@@ -338,7 +338,7 @@ namespace Model
                     sVer = StandardVer.V02;
                     try
                     {
-                        type7E = (Type)(tempData[k] & 0x3F);
+                        type7E = Enum.IsDefined(typeof(Type), tempData[k] & 0x3F) ? (Type)(tempData[k] & 0x3F) : Type.Unknown;
                     }
                     catch
                     {
@@ -375,7 +375,7 @@ namespace Model
                     t += 8;
                     try
                     {
-                        type7E = (Type)(tempData[k] & 0x3F);
+                        type7E = Enum.IsDefined(typeof(Type), tempData[k] & 0x3F) ? (Type)(tempData[k] & 0x3F) : Type.Unknown;
                     }
                     catch
                     {
@@ -431,7 +431,7 @@ namespace Model
             ICollection<byte> temp = new LinkedList<byte>();
             for (int i = 0; i < length; ++i)
             {
-                if (_data[i] == 0x7D)
+                if (_data[i] == 0x7D && i + 1 < length)
                 {
                     if (_data[i + 1] == 0x5E)
                         temp.Add(0x7E);
@@ -613,6 +613,7 @@ namespace Model
             /// <param name="_value">PIB里面的payload</param>
             public PIB(PIB_Name _name, object _value = null)
             {
+                name = _name;
                 data = GetPayload(_name, _value);
                 payload = _value;
             }
@@ -816,7 +817,7 @@ namespace Model
                     }
                     else
                     {
-                        temp.Add((byte)_value);
+                        temp.Add(Convert.ToByte(_value));
                     }
                 }
 
@@ -1058,9 +1059,9 @@ namespace Model
                 osc_flash = _data[i++];
                 ltv_flash = _data[i++];
                 osc_qmd = _data[i++];
-                ltv_qmd =Convert.ToDecimal((_data[i]>127?256-_data[i]:_data[i]) * 0.1);i++;
+                ltv_qmd =Convert.ToDecimal((_data[i]>127?_data[i]-256:_data[i]) * 0.1);i++;
                 rx_ltv_mode = _data[i++];
-                left = Convert.ToDecimal((_data[i] > 127 ? 256 - _data[i] : _data[i]) * 0.1);i++;
+                left = Convert.ToDecimal((_data[i] > 127 ? _data[i] - 256 : _data[i]) * 0.1);i++;
 
                 data = new byte[i - j];
                 Array.Copy(_data, j, data, 0, data.Length);
@@ -1527,7 +1528,7 @@ namespace Model
                 //pcb板类型
                 try
                 {
-                    pcb = (PCBTYPE)(_t & 0xF000);
+                    pcb = (PCBTYPE)((_t & 0xF000) >> 12);
                 }
                 catch
                 {
@@ -1545,10 +1546,10 @@ namespace Model
                 }
 
                 //pcb版本号
-                pcbVer = (byte)(_t & 0x0038);
+                pcbVer = (byte)((_t & 0x0038) >> 3);
 
                 //原理图版本号
-                schVer = (byte)(_t & 0x0FC0);
+                schVer = (byte)((_t & 0x0FC0) >> 6);
 
                 StringBuilder sb = new StringBuilder();
                 for (int k = 0; k < 32; ++k)
@@ -2648,8 +2649,8 @@ namespace Model
                     Array.Copy(_data, j, toneMap, 0, toneMap.Length);
                     toneMap = UsefullFuncClass.LittleEndianBigEndianExchange(toneMap);
                     j += toneMap.Length;
-                    length = _data[j] + (_data[j + 1] << 8);
-                    j++;
+                    length = _data[j] + (_data.Length > 7 ? _data[j + 1] << 8 : 0);
+                    j += _data.Length > 7 ? 2 : 1;
                 }
 
                 data = new byte[j - k];

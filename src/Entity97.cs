@@ -40,7 +40,7 @@ namespace Model
             }
             if (_payload == null)
             {
-                payload = new byte[1];
+                payload = new byte[0];
             }
             else
             {
@@ -182,7 +182,7 @@ namespace Model
                     pos++;
                     try
                     {
-                        rxChannel = (ChannelType)_data[pos];
+                        rxChannel = Enum.IsDefined(typeof(ChannelType), (int)_data[pos]) ? (ChannelType)_data[pos] : ChannelType.Unknown;
                     }
                     catch
                     {
@@ -195,7 +195,7 @@ namespace Model
                     {
                         try
                         {
-                            type = (InfoType)_data[pos];
+                            type = Enum.IsDefined(typeof(InfoType), (int)_data[pos]) ? (InfoType)_data[pos] : InfoType.Unknown;
                         }
                         catch
                         {
@@ -213,7 +213,7 @@ namespace Model
                                 pos++;
                                 try
                                 {
-                                    signal.TxChannel = (ChannelType)_data[pos];
+                                    signal.TxChannel = Enum.IsDefined(typeof(ChannelType), (int)_data[pos]) ? (ChannelType)_data[pos] : ChannelType.Unknown;
                                 }
                                 catch
                                 {
@@ -237,6 +237,7 @@ namespace Model
 
             public InfoArea(InfoType _type = InfoType.Unknown)
             {
+                type = _type;
                 if (_type == InfoType.Unknown)
                 {
                     data = new byte[1];
@@ -418,7 +419,7 @@ namespace Model
                     data.Add(info.Data[i]);
                 }
             }
-            if (payload[0] == 0)
+            if (payload.Length == 0)
             {
                 data.Add(0);
             }
@@ -473,7 +474,7 @@ namespace Model
                 pos++;
                 try
                 {
-                    type = (TypeOf97)(_data[pos] & 0x7F);
+                    type = Enum.IsDefined(typeof(TypeOf97), _data[pos] & 0x7F) ? (TypeOf97)(_data[pos] & 0x7F) : TypeOf97.Unknown;
                 }
                 catch
                 {

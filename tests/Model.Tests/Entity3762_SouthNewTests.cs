@@ -29,6 +29,11 @@ namespace Model.Tests
                 Hex.Bytes("00 00 00 00 00 01 12 34 56 78 90 12"), null, false, 9);
 
             Assert.Equal("68 19 00 40 04 09 02 04 02 E8 02 01 00 00 00 00 00 12 90 78 56 34 12 F6 16", Hex.Text(frame.Data));
+            //其后再生成、解析其它帧，本帧序号不变
+            new Entity3762_SouthNew(Entity3762_SouthNew.ApplicationArea.DiType.A04H_02, Hex.Bytes("00 00 00 00 00 01"), null, false, 3);
+            Assert.Equal(9, frame.AppArea.SequenceNum);
+            new Entity3762_SouthNew(Hex.Bytes(cascadeFrame));
+            Assert.Equal(9, frame.AppArea.SequenceNum);
         }
 
         [Fact]

@@ -25,6 +25,10 @@ namespace Model.Tests
             Entity7E frame = new Entity7E(Entity7E.Type.Write, Entity7E.PIB_Name.analogGain, Entity7E.AnalogGain.lvl_7, address);
 
             Assert.Equal("82 03 00 9F 8B 81 09 01 7E 03 1F 82 03 00 01 06 05 04 03 02 01 42 13 07 A9 2A 50 5F 7E", Hex.Text(frame.Data));
+            Assert.Equal(Entity7E.PIB_Name.analogGain, frame.Payload.Name);
+            Assert.Contains("analogGain: 模拟增益：level 7", frame.Payload.ToString());
+            //以二字节名与int数值构造，得到同一帧
+            Assert.Equal(frame.Data, new Entity7E(Entity7E.Type.Write, Hex.Bytes("42 13"), 7, address).Data);
         }
 
         [Fact]
@@ -112,6 +116,30 @@ namespace Model.Tests
         public void PibPayloadsBecomeTheirClasses(string pib, Type expected)
         {
             Assert.IsType(expected, ReadBack(pib).Payload);
+        }
+
+        [Fact]
+        public void PibFieldsKeepTheirBitPositionsSignsAndLengths()
+        {
+            byte[] uid = new byte[37];
+            uid[0] = 0x20;
+            uid[1] = 0x02;
+            uid[22] = 0x20;
+            uid[23] = 0xCA;
+            Entity7E.UIDClass uidClass = (Entity7E.UIDClass)ReadBack(Hex.Text(uid)).Payload;
+            Assert.Equal(Entity7E.UIDClass.PCBTYPE.SX, uidClass.Pcb);
+            Assert.Equal(1, uidClass.PcbVer);
+            Assert.Equal(3, uidClass.SchVer);
+
+            Entity7E.SFO_Info sfo = (Entity7E.SFO_Info)ReadBack("20 14 00 01 02 03 F6 05 85").Payload;
+            Assert.Equal(-1.0m, sfo.ltv_qmd);
+            Assert.Equal(-12.3m, sfo.left);
+
+            //一字节长度与二字节长度
+            Entity7E.TMI tmi = (Entity7E.TMI)ReadBack("A3 03 03 03 02 01 FF").Payload;
+            Assert.Equal(0xFF, tmi.Length);
+            Assert.Equal("03 03 02 01 FF", Hex.Text(tmi.Data));
+            Assert.Equal("03 03 02 01 02 01", Hex.Text(((Entity7E.TMI)ReadBack("A3 03 03 03 02 01 02 01").Payload).Data));
         }
 
         [Fact]

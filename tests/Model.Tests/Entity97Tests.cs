@@ -12,6 +12,12 @@ namespace Model.Tests
             Entity97 frame = new Entity97(Entity97.TypeOf97.PassThrough, address, Hex.Bytes("03 AA BB CC"));
 
             Assert.Equal("97 06 06 05 04 03 02 01 97 01 00 04 03 AA BB CC 82 E9", Hex.Text(frame.Data));
+            Assert.Equal("97 06 06 05 04 03 02 01 97 01 00 02 00 01 4D E9",
+                Hex.Text(new Entity97(Entity97.TypeOf97.PassThrough, address, Hex.Bytes("00 01")).Data));
+            Assert.Equal("97 06 06 05 04 03 02 01 97 01 00 00 4A E9",
+                Hex.Text(new Entity97(Entity97.TypeOf97.PassThrough, address, new byte[0]).Data));
+            Assert.Equal("97 06 06 05 04 03 02 01 97 01 00 00 4A E9",
+                Hex.Text(new Entity97(Entity97.TypeOf97.PassThrough, address, null).Data));
         }
 
         [Fact]
