@@ -186,7 +186,7 @@ namespace Model
         {
             get
             {
-                return seq_Rx;
+                return seq;
             }
         }
         /// <summary>
@@ -336,7 +336,7 @@ namespace Model
         /// 帧序号
         /// </summary>
         internal static byte seq_Tx = 0;
-        private byte seq_Rx = 0;
+        private byte seq = 0;
 
         /// <summary>
         /// 数据标识内容DataItem
@@ -1383,13 +1383,13 @@ namespace Model
                         recordError("没有有效参数！", Entity3762_South.ErrorType.Params);
                         break;
                     }
-                    byte Fn = byte.Parse(p[0]);
-                    if (Fn < 0 || Fn != p.Length - 1)
+                    byte addCount = byte.Parse(p[0]);
+                    if (addCount < 0 || addCount != p.Length - 1)
                     {
                         recordError("地址个数与数量不一致！", Entity3762_South.ErrorType.Params);
                         break;
                     }
-                    byte[] devAddrs = new byte[Fn * 6];
+                    byte[] devAddrs = new byte[addCount * 6];
                     for (int i = 1; i < p.Length; i++)
                     {
                         if (p[i].Length > 12)
@@ -1407,7 +1407,7 @@ namespace Model
                         }
                     }
                     diContent = new byte[devAddrs.Length + 1];
-                    diContent[0] = Fn;
+                    diContent[0] = addCount;
                     for (int i = 0; i < devAddrs.Length; i++)
                     {
                         diContent[i + 1] = devAddrs[devAddrs.Length - 1 - i];
@@ -1422,13 +1422,13 @@ namespace Model
                         recordError("没有有效参数！", Entity3762_South.ErrorType.Params);
                         break;
                     }
-                    byte R = byte.Parse(p[0]);
-                    if (R < 0 || R != p.Length - 1)
+                    byte deleteCount = byte.Parse(p[0]);
+                    if (deleteCount < 0 || deleteCount != p.Length - 1)
                     {
                         recordError("地址个数与数量不一致！", Entity3762_South.ErrorType.Params);
                         break;
                     }
-                    byte[] devAddrs2 = new byte[R * 6];
+                    byte[] devAddrs2 = new byte[deleteCount * 6];
                     for (int i = 1; i < p.Length; i++)
                     {
                         if (p[i].Length > 12)
@@ -1446,7 +1446,7 @@ namespace Model
                         }
                     }
                     diContent = new byte[devAddrs2.Length + 1];
-                    diContent[0] = R;
+                    diContent[0] = deleteCount;
                     for (int i = 0; i < devAddrs2.Length; i++)
                     {
                         diContent[i + 1] = devAddrs2[devAddrs2.Length - 1 - i];
@@ -1462,14 +1462,14 @@ namespace Model
                             recordError("没有有效参数！", Entity3762_South.ErrorType.Params);
                             break;
                         case 1:
-                            byte A = byte.Parse(p[0]);
-                            if (A > 1)
+                            byte reportFlag = byte.Parse(p[0]);
+                            if (reportFlag > 1)
                             {
                                 recordError("状态标识只能为1或0！", Entity3762_South.ErrorType.Params);
                                 break;
                             }
                             diContent = new byte[1];
-                            diContent[0] = A;
+                            diContent[0] = reportFlag;
                             break;
                         default:
                             errorMessage = errorMessage + "\n";
@@ -1688,13 +1688,13 @@ namespace Model
                         recordError("没有有效参数！", Entity3762_South.ErrorType.Params);
                         break;
                     }
-                    byte N = byte.Parse(p[0]);
-                    if (N < 0 || N != p.Length - 1)
+                    byte meterCount = byte.Parse(p[0]);
+                    if (meterCount < 0 || meterCount != p.Length - 1)
                     {
                         recordError("地址个数与数量不一致！", Entity3762_South.ErrorType.Params);
                         break;
                     }
-                    byte[] devAddrs3 = new byte[N * 6];
+                    byte[] devAddrs3 = new byte[meterCount * 6];
                     for (int i = 1; i < p.Length; i++)
                     {
                         if (p[i].Length > 12)
@@ -1712,7 +1712,7 @@ namespace Model
                         }
                     }
                     diContent = new byte[devAddrs3.Length + 1];
-                    diContent[0] = N;
+                    diContent[0] = meterCount;
                     for (int i = 0; i < devAddrs3.Length; i++)
                     {
                         diContent[i + 1] = devAddrs3[devAddrs3.Length - 1 - i];
@@ -2219,10 +2219,10 @@ namespace Model
                     r += ",文件ID：";
                     r += _diContent[1];
                     r += ",目的地址：";
-                    byte[] tmpdate2 = new byte[6];
-                    Array.Copy(_diContent, 2, tmpdate2, 0, 6);
-                    tmpdate2 = EndianExchange(tmpdate2);
-                    r += byteToHexStringNoSpace(tmpdate2).Replace('0', ' ').TrimStart().Replace(' ', '0');
+                    byte[] tmpaddr2 = new byte[6];
+                    Array.Copy(_diContent, 2, tmpaddr2, 0, 6);
+                    tmpaddr2 = EndianExchange(tmpaddr2);
+                    r += byteToHexStringNoSpace(tmpaddr2).Replace('0', ' ').TrimStart().Replace(' ', '0');
                     r += ",文件总段数：";
                     r += (_diContent[9] << 8 | _diContent[8]);
                     r += ",文件大小：";
@@ -2414,10 +2414,10 @@ namespace Model
                 case 3926205441:
                     r = r + "文件ID：" + _diContent[0];
                     r = r + ",目的地址：";
-                    byte[] tmpdate55 = new byte[6];
-                    Array.Copy(_diContent, 1, tmpdate55, 0, 6);
-                    tmpdate55 = EndianExchange(tmpdate55);
-                    r += byteToHexStringNoSpace(tmpdate55).Replace('0', ' ').TrimStart().Replace(' ', '0');
+                    byte[] tmpaddr3 = new byte[6];
+                    Array.Copy(_diContent, 1, tmpaddr3, 0, 6);
+                    tmpaddr3 = EndianExchange(tmpaddr3);
+                    r += byteToHexStringNoSpace(tmpaddr3).Replace('0', ' ').TrimStart().Replace(' ', '0');
                     r += ",文件总段数：";
                     r += (_diContent[8] << 8 | _diContent[7]);
                     r += ",文件大小：";
@@ -2482,13 +2482,13 @@ namespace Model
             //帧序号-序号特殊的话，进行自增并发送
             if (_seq == sequenceNumSpecial)
             {
-                seq_Rx = seq_Tx++;
+                seq = seq_Tx++;
             }
             else
             {
-                seq_Rx = (byte)_seq;
+                seq = (byte)_seq;
             }
-            fr.Add(seq_Rx);
+            fr.Add(seq);
 
             for (int i = 3; i >= 0; i--)
             {
@@ -2592,19 +2592,19 @@ namespace Model
                 recordError("DI1与AFN不一致！", ErrorType.None);
             }
             //帧序号
-            seq_Rx = _data[5 + len];
+            seq = _data[5 + len];
 
             //剩余的DataItem部分
-            int N = (_data.Length - 12 - len);//DataItem 的长度
+            int diContentLength = (_data.Length - 12 - len);//DataItem 的长度
 
-            if (N <= 0)
+            if (diContentLength <= 0)
             {
                 diContent = null;
             }
             else
             {
-                byte[] tempDI2 = new byte[N];
-                Array.Copy(_data, (10 + len), tempDI2, 0, N);
+                byte[] tempDI2 = new byte[diContentLength];
+                Array.Copy(_data, (10 + len), tempDI2, 0, diContentLength);
                 diContent = tempDI2;
                 try
                 {
@@ -2642,7 +2642,7 @@ namespace Model
             string str = null;
 
             byte[] temp = new byte[1];
-            temp[0] = seq_Rx;
+            temp[0] = seq;
             str += "帧序号：";
             str += byteToHexStringNoSpace(temp);
             str += "|";
@@ -2795,11 +2795,11 @@ namespace Model
         private string PadLeftExtra(string s, int length, char c)
         {
             string newStr = null;
-            Encoding unicode = Encoding.GetEncoding("GB2312");
+            Encoding gb2312 = Encoding.GetEncoding("GB2312");
 
             int chCount = 0;
             foreach (char ch in s.ToCharArray())
-                if (unicode.GetByteCount(ch.ToString()) == 2) chCount++;
+                if (gb2312.GetByteCount(ch.ToString()) == 2) chCount++;
             newStr = s.PadLeft(length - chCount, c);
 
             return newStr;
