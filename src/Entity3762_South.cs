@@ -2502,7 +2502,7 @@ namespace Model
                 }
             }
             fr.Add(0x00);//检验和，先占位，最后回填
-            fr.Add(0x16);//帧尾
+            fr.Add(endSign);//帧尾
             fr[1] = (byte)(fr.Count & 0xff);
             fr[2] = (byte)(fr.Count >> 8);
             for (int i = 3; i < (fr.Count - 2); i++)
@@ -2531,7 +2531,7 @@ namespace Model
                 avaible = false;
                 return;
             }
-            if (_data[0] != 0x68 || _data[framelen - 1] != 0x16)
+            if (_data[0] != startSign || _data[framelen - 1] != endSign)
             {
                 recordError("帧头或帧尾与协议不符！",ErrorType.Others);
                 avaible = false;
