@@ -1721,7 +1721,7 @@ namespace Model
                 //透传上行数据到采集器应答
                 case 3926073857:
                     byte[] forwardDi = new byte[4];
-                    byte[] forwardFrame = new Entity645(new Entity645.ControlArea((byte)0x91), new Entity645.DataArea(forwardDi, null, null, null), adst, 0, false).Data;
+                    byte[] forwardFrame = new Entity645(new Entity645.ControlArea(0x91), new Entity645.DataArea(forwardDi, null, null, null), adst, 0, false).Data;
                     diContent = new byte[forwardFrame.Length + 2];
                     diContent[0] = (byte)(forwardFrame.Length % sequenceNumSpecial);
                     diContent[1] = (byte)(forwardFrame.Length / sequenceNumSpecial);
