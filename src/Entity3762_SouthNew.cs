@@ -185,7 +185,7 @@ namespace Model
                     //请求被级联终端主动上报
                     case DiType.A00H_02:
                         {
-                            CreatA01H_02(_data);
+                            CreatA00H_02(_data);
                             break;
                         }
                     //DI==A01H
@@ -363,7 +363,7 @@ namespace Model
             }
 
             //召测被级联终端信息
-            private void CreatA01H_02(object _params)
+            private void CreatA00H_02(object _params)
             {
                 diContent = new byte[1];
                 diContent[0] = _params == null ? (byte)0 : (byte)_params;
@@ -643,8 +643,7 @@ namespace Model
                 }
                 catch
                 {
-                    Exception e = new Exception("376.2地址域无法解析");
-                    throw e;
+                    throw new Exception("376.2地址域无法解析");
                 }
             }
 
@@ -819,7 +818,7 @@ namespace Model
             isCreat = false;
             byte[] lists;
             int index = 0;
-            int Tepm = 0;
+            int appLength = 0;
             data = _data;
             //起始帧
             if (_data[index] != startSign)
@@ -834,12 +833,12 @@ namespace Model
                 length = _data[index];
                 index++;
                 length += _data[index] << 8;
-                Tepm = length;
+                appLength = length;
 
                 //控制域        
                 index++;
                 cArea = new ControlArea(_data[index]);
-                byte _checkSum = cArea.Data;
+                byte sum = cArea.Data;
                 index++;
                 //地址域
                 if (cArea.AddrSign)
@@ -849,27 +848,27 @@ namespace Model
                     {
                         lists[i] = _data[index];
                         index++;
-                        _checkSum += lists[i];
+                        sum += lists[i];
                     }
                     addrArea = new AddressArea(lists);
-                    Tepm -= lists.Length;
+                    appLength -= lists.Length;
                 }
-                Tepm -= 1 + 2 + 1 + 2;
+                appLength -= 1 + 2 + 1 + 2;
 
 
                 //应用层数据单元
 
-                lists = new byte[Tepm];
+                lists = new byte[appLength];
                 for (int i = 0; i < lists.Length; i++)
                 {
                     lists[i] = _data[index];
                     index++;
-                    _checkSum += lists[i];
+                    sum += lists[i];
                 }
                 appArea = new ApplicationArea(lists);
                 //校验帧校验和
                 checkSum = _data[index];
-                if (checkSum != _checkSum)
+                if (checkSum != sum)
                     isRightPacket = false;
                 index++;
 
@@ -904,7 +903,7 @@ namespace Model
                     length += addrArea.Data.Length;
                 }
             }
-            CreatByeArray(length, _checkSum);
+            CreatByteArray(length, _checkSum);
         }
 
         /// <summary>
@@ -928,11 +927,11 @@ namespace Model
                     length += addrArea.Data.Length;
                 }
             }
-            CreatByeArray(length, _checkSum);
+            CreatByteArray(length, _checkSum);
         }
 
         //生产字节流
-        private void CreatByeArray(int _length, int _checkSum = ApplicationArea.sequenceNumSpecial)
+        private void CreatByteArray(int _length, int _checkSum = ApplicationArea.sequenceNumSpecial)
         {
             List<byte> list = new List<byte>();
             isCreat = true;
