@@ -15,7 +15,6 @@ namespace Model
         private ControlArea cArea;//控制域  
         private Boolean isRightPacket;
         private static bool direction_Creat;
-        private static bool isCreat;
         public ApplicationArea AppArea { get { return appArea; } }
         public AddressArea AddrArea { get { return addrArea; } }
         public ControlArea CArea { get { return cArea; } }
@@ -81,7 +80,6 @@ namespace Model
             //解析应用层数据域
             public ApplicationArea(byte[] _data)
             {
-                isCreat = false;
                 int i = 0;
                 afn = _data[i];
                 i++;
@@ -325,7 +323,6 @@ namespace Model
             }
             private void GenerateData(int _seq)
             {
-                isCreat = true;
                 List<byte> temp = new List<byte>();
                 temp.Add(afn);
                 SetSequenceNum(_seq);
@@ -815,7 +812,6 @@ namespace Model
         public Entity3762_SouthNew(byte[] _data)
         {
             //校验帧起始符
-            isCreat = false;
             byte[] lists;
             int index = 0;
             int appLength = 0;
@@ -934,7 +930,6 @@ namespace Model
         private void CreatByteArray(int _length, int _checkSum = ApplicationArea.sequenceNumSpecial)
         {
             List<byte> list = new List<byte>();
-            isCreat = true;
             int len = _length;
             list.Add(startSign);
             len += appArea.Data.Length;
