@@ -323,7 +323,7 @@ namespace Model
             byte[] tempData = DataRestoreOf7E(_data, _data.Length);
             try
             {
-                int _d;             //数据域长度
+                int payloadLength; //数据域长度
                 int t;              //包长
                 int k = 1;
 
@@ -348,9 +348,9 @@ namespace Model
                     bool hasAddress = tempData[k] > 0x7F;//有目的地址
                     k++;
 
-                    _d = tempData[k];
+                    payloadLength = tempData[k];
                     k++;
-                    _d += tempData[k] << 8;
+                    payloadLength += tempData[k] << 8;
                     k++;
 
                     if (hasAddress)
@@ -364,14 +364,14 @@ namespace Model
                         }
                     }
 
-                    t += _d + 6;
+                    t += payloadLength + 6;
                     #endregion 7E V02
                 }
                 else
                 {
                     #region 7E V01
                     sVer = StandardVer.V01;
-                    _d = t;
+                    payloadLength = t;
                     t += 8;
                     try
                     {
@@ -385,10 +385,10 @@ namespace Model
                     #endregion 7E V01
                 }
 
-                byte[] payLT = new byte[_d];
-                for (int i = 0; i < payLT.Length; ++i)
+                byte[] pibData = new byte[payloadLength];
+                for (int i = 0; i < pibData.Length; ++i)
                 {
-                    payLT[i] = tempData[k];
+                    pibData[i] = tempData[k];
                     k++;
                 }
 
@@ -405,7 +405,7 @@ namespace Model
                     case Type.Error:
                         break;
                     default:
-                        payload = new PIB(payLT, sVer);
+                        payload = new PIB(pibData, sVer);
                         break;
                 }
 
@@ -455,15 +455,15 @@ namespace Model
         /// <returns></returns>
         public static byte[] Return7E_Frame(byte[] _data)
         {
-            bool iscrt = false;
+            bool inFrame = false;
             List<byte> temp = new List<byte>();
             for (int i = 0; i < _data.Length; ++i)
             {
                 if (_data[i] == 0x7E)
                 {
-                    if (iscrt == false)
+                    if (inFrame == false)
                     {
-                        iscrt = true;
+                        inFrame = true;
                     }
                     else
                     {
@@ -471,7 +471,7 @@ namespace Model
                         break;
                     }
                 }
-                if (iscrt == true)
+                if (inFrame == true)
                     temp.Add(_data[i]);
             }
 
@@ -508,7 +508,7 @@ namespace Model
             return bf.ToArray();
         }
 
-        private static string ListStringUion(string title, List<string[]> _data)
+        private static string ListStringUnion(string title, List<string[]> _data)
         {
             List<string> strBuilder = new List<string>();
             if (_data != null)
@@ -674,13 +674,13 @@ namespace Model
                 int i = 0;
 
                 //获取字首 根据字首选择具体的解码方式
-                int _x = data[i] << 8;
+                int nameCode = data[i] << 8;
                 i++;
-                _x += data[i];
+                nameCode += data[i];
                 i++;
                 try
                 {
-                    name = (PIB_Name)_x;
+                    name = (PIB_Name)nameCode;
                 }
                 catch
                 {
@@ -986,8 +986,8 @@ namespace Model
                     #region 南网 OK
                     //0x2004
                     case PIB_Name.phyInfo:
-                        PhyInfo nwInfofo = (PhyInfo)payload;
-                        sb = nwInfofo.ToString(sVer);
+                        PhyInfo phyInfo = (PhyInfo)payload;
+                        sb = phyInfo.ToString(sVer);
                         break;
                     //0x2016
                     case PIB_Name.captureBoard:
@@ -1003,7 +1003,7 @@ namespace Model
                     case PIB_Name.RegistryMeterNumbers:
                         byte[] temp;
                         temp = (byte[])payload;
-                        dtemp[1] = (((int)temp[1] << 8) + temp[0]).ToString();
+                        dtemp[1] = ((temp[1] << 8) + temp[0]).ToString();
                         sb.Add(dtemp);
                         break;
                     //0x2008
@@ -1035,7 +1035,7 @@ namespace Model
                         break;
                 }
 
-                return ListStringUion(mainTitle, sb);
+                return ListStringUnion(mainTitle, sb);
             }
         }
 
@@ -1161,12 +1161,12 @@ namespace Model
                 returnV[1] = string.Format(@"MCU SYNCP:{0} SYMCM:{1} FCH_OK:{2} FCH_ERR:{3} DATA_OK:{4} DATA_ERR:{5} TX_DAT:{6} TRX_SET_OK:{7} TRX_SET_ERR:{8} TX_PREPROC_OK:{9} TX_PREPROC_ERR:{10} TX_START_OF_PACKT:{11} TX_START_OF_FCH:{12} TX_END_OF_FCH:{13} TX_END_OF_PACKT:{14}",((int)payload[1][0]).ToString("X4"), ((int)payload[1][1]).ToString("X4"), ((int)payload[1][2]).ToString("X4"), ((int)payload[1][3]).ToString("X4"), ((int)payload[1][4]).ToString("X4"), ((int)payload[1][5]).ToString("X4"), ((int)payload[1][6]).ToString("X4"), ((int)payload[1][7]).ToString("X4"), ((int)payload[1][8]).ToString("X4"), ((int)payload[1][9]).ToString("X4"), ((int)payload[1][10]).ToString("X4"), ((int)payload[1][11]).ToString("X4"), ((int)payload[1][12]).ToString("X4"), ((int)payload[1][13]).ToString("X4"), ((int)payload[1][14]).ToString("X4"));
                 if ((payload[2] != null))
                 {
-                    byte[] tMyArray = new byte[payload[2].Length];
-                    for (int i = 0; i < tMyArray.Length; ++i)
+                    byte[] extraData = new byte[payload[2].Length];
+                    for (int i = 0; i < extraData.Length; ++i)
                     {
-                        tMyArray[i] = (byte)payload[2][i];
+                        extraData[i] = (byte)payload[2][i];
                     }
-                    returnV[2] = UsefullFuncClass.ByteArrayToHexString(tMyArray, 0, 0, true);
+                    returnV[2] = UsefullFuncClass.ByteArrayToHexString(extraData, 0, 0, true);
                 }
 
                 return returnV;
@@ -2911,10 +2911,10 @@ namespace Model
             public const int topicWord = 0x20F0;
             private byte typeValue;
             private object payload;
-            private bool isRigthPacket;
+            private bool isRightPacket;
             private byte[] data;
             public byte TypeValue { get { return typeValue; } }
-            public bool IsRightPacket { get { return isRigthPacket; } }
+            public bool IsRightPacket { get { return isRightPacket; } }
             public object Payload { get { return payload; } }
             public byte[] Data { get { return data; } }
 
@@ -2951,11 +2951,11 @@ namespace Model
                         default:
                             break;
                     }
-                    isRigthPacket = true;
+                    isRightPacket = true;
                 }
                 catch
                 {
-                    isRigthPacket = false;
+                    isRightPacket = false;
                 }
             }
 
