@@ -1,4 +1,3 @@
-using Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -2135,13 +2134,13 @@ namespace Model
                     int tu16;
                     tu16 = (_data[i + 1] << 8) + _data[i];
                     role = (byte)(tu16 >> 12);
-                    tEI = (int)(tu16 & 0xfff);
+                    tEI = tu16 & 0xfff;
                     i += 2;
                     deviceType = _data[i];
                     i++;
                     tu16 = (_data[i + 1] << 8) + _data[i];
                     level = (byte)(tu16 >> 12);
-                    pcoTEI = (int)(tu16 & 0xfff);
+                    pcoTEI = tu16 & 0xfff;
                 }
 
                 public byte[] Data
