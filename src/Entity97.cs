@@ -463,14 +463,14 @@ namespace Model
             try
             {
                 int pos = 1;
-                byte[] a = new byte[_data[pos]];
+                byte[] field = new byte[_data[pos]];
                 pos++;
-                for (int i = 0; i < a.Length; i++)
+                for (int i = 0; i < field.Length; i++)
                 {
-                    a[i] = _data[pos];
+                    field[i] = _data[pos];
                     pos++;
                 }
-                address = LittleEndianBigEndianExchange(a);
+                address = LittleEndianBigEndianExchange(field);
                 pos++;
                 try
                 {
@@ -482,13 +482,13 @@ namespace Model
                 }
                 direction = (_data[pos] & 0x80) == 0x80;
                 pos++;
-                a = new byte[_data[pos] + 1];
-                for (int i = 0; i < a.Length; i++)
+                field = new byte[_data[pos] + 1];
+                for (int i = 0; i < field.Length; i++)
                 {
-                    a[i] = _data[pos];
+                    field[i] = _data[pos];
                     pos++;
                 }
-                info = new InfoArea(a);
+                info = new InfoArea(field);
                 payload = new byte[_data[pos]];
                 pos++;
                 for (int i = 0; i < payload.Length; i++)
