@@ -419,17 +419,10 @@ namespace Model
                     data.Add(info.Data[i]);
                 }
             }
-            if (payload.Length == 0)
+            data.Add((byte)payload.Length);
+            for (int i = 0; i < payload.Length; i++)
             {
-                data.Add(0);
-            }
-            else
-            {
-                data.Add((byte)payload.Length);
-                for (int i = 0; i < payload.Length; i++)
-                {
-                    data.Add(payload[i]);
-                }
+                data.Add(payload[i]);
             }
             if (checkSum == 255)
             {
