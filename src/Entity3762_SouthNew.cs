@@ -915,9 +915,7 @@ namespace Model
             length = 2 + 4;//帧起始符+长度域
             if (cArea.AddrSign)
             {
-                if (_addrArea == null)
-                    isRightPacket = false;
-                else
+                if (_addrArea != null)
                 {
                     addrArea = _addrArea;
                     length += addrArea.Data.Length;
